@@ -89,8 +89,8 @@ namespace RolePlaying
         {
             get
             {
-                // Radius is a third of a tile width; e.g. 40 px tiles give about 13.3 px.
-                return new Circle(this.Position, Tile.Width / 3.0f);
+                // Radius is a third of a tile width; 64 px tiles give about 21.3 px.
+                return new Circle(this.Position, MapObject.Width / 3.0f);
             }
         }
 

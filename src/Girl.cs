@@ -165,12 +165,12 @@ namespace RolePlaying
             Rectangle npcBounds = this.BoundingRectangle;
 
             // figure out what tile locations we're overlapping
-            int leftTile = (int)Math.Floor((float)npcBounds.Left / Tile.Width);
+            int leftTile = (int)Math.Floor((float)npcBounds.Left / MapObject.Width);
             // Subtracting 1 after Ceiling keeps a right edge sitting exactly on a tile boundary
-            // from counting the next tile; e.g. Right 64 with 32 px tiles gives tile 1, not 2.
-            int rightTile = (int)Math.Ceiling(((float)npcBounds.Right / Tile.Width)) - 1;
-            int topTile = (int)Math.Floor((float)npcBounds.Top / Tile.Height);
-            int bottomTile = (int)Math.Ceiling(((float)npcBounds.Bottom / Tile.Height)) - 1;
+            // from counting the next tile; e.g. Right 128 with 64 px tiles gives tile 1, not 2.
+            int rightTile = (int)Math.Ceiling(((float)npcBounds.Right / MapObject.Width)) - 1;
+            int topTile = (int)Math.Floor((float)npcBounds.Top / MapObject.Height);
+            int bottomTile = (int)Math.Ceiling(((float)npcBounds.Bottom / MapObject.Height)) - 1;
 
             // iterate through every tile that we could be overlapping and
             // check for collision

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.GamerServices;
 
 namespace RolePlaying
 {
@@ -94,7 +93,7 @@ namespace RolePlaying
             Global.layers = new Texture2D[7];
             testTex = Content.Load<Texture2D>("Tiles/Grass/island");
 
-            Global.layers[(int)TexLayer.BackTexture] =
+            Global.layers[(int)TexLayer.Background] =
                 Content.Load<Texture2D>("Tiles/Levels/" + lvlInfo.folderName + "/back");
             Global.layers[(int)TexLayer.GroundTexture] =
                 Content.Load<Texture2D>("Tiles/Levels/" + lvlInfo.folderName + "/ground");

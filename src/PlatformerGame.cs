@@ -4,7 +4,6 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -402,7 +401,7 @@ namespace RolePlaying
                     //name, durability, def, beschreibung, type
 
                     //more correct desc file name
-                    String descFilename = armorItemDir.FullName + @"\" + armorItemName + "_desc.txt";
+                    String descFilename = Path.Combine(armorItemDir.FullName, armorItemName + "_desc.txt");
                     
                     //desc file handling
                     if(File.Exists(descFilename))
@@ -529,8 +528,9 @@ namespace RolePlaying
                     this.statusPosition.Y += 120;
                 }
                 
-                // Draw status message.
-                backBatch.Draw(statusTexture, this.statusPosition, Color.White);
+                // Draw status message; depth 0.2 sorts it after the ground texture (0.1) in this
+                // FrontToBack batch, so the ground does not cover it.
+                backBatch.Draw(statusTexture, this.statusPosition, null, Color.White, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.2f);
             }
             else if(statusTexture == null && this.statusPosition != this.nullVector)
             { this.statusPosition = this.nullVector; }

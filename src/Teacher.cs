@@ -239,12 +239,12 @@ namespace RolePlaying
             Rectangle npcBounds = this.BoundingRectangle;
 
             // figure out what tile locations we're overlapping
-            int leftTile = (int)Math.Floor((float)npcBounds.Left / Tile.Width);
+            int leftTile = (int)Math.Floor((float)npcBounds.Left / MapObject.Width);
             // The -1 after Ceiling excludes a tile the bounds only touch at the right or bottom
             // edge.
-            int rightTile = (int)Math.Ceiling(((float)npcBounds.Right / Tile.Width)) - 1;
-            int topTile = (int)Math.Floor((float)npcBounds.Top / Tile.Height);
-            int bottomTile = (int)Math.Ceiling(((float)npcBounds.Bottom / Tile.Height)) - 1;
+            int rightTile = (int)Math.Ceiling(((float)npcBounds.Right / MapObject.Width)) - 1;
+            int topTile = (int)Math.Floor((float)npcBounds.Top / MapObject.Height);
+            int bottomTile = (int)Math.Ceiling(((float)npcBounds.Bottom / MapObject.Height)) - 1;
 
             // iterate through every tile that we could be overlapping and
             // check for collision

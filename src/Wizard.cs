@@ -40,7 +40,8 @@ namespace RolePlaying
             // typeNPC is set to Teacher here, so checks for KindOfNPC.Wizard do not match this
             // class.
             typeNPC = KindOfNPC.Teacher;
-            // No WelcomeText is set, so the Wizard keeps whatever NPC provides.
+            // Shown in the quest frame when the player is near; the HUD cannot draw a null text.
+            WelcomeText = questText;
             LoadContent(spriteSet);
         }
 

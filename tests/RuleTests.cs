@@ -1,0 +1,80 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using RolePlaying;
+using Xunit;
+using static RolePlaying.Tests.GameThread;
+
+namespace RolePlaying.Tests
+{
+    public class RuleTests
+    {
+        [Theory]
+        [InlineData(typeof(Exception), "BBBBB|B1.XB|B...|BBBBB")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B1?XB|BBBBB")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B..XB|BBBBB")]
+        [InlineData(typeof(NotSupportedException), "BBBBBB|B1.1XB|BBBBBB")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B1..B|BBBBB")]
+        [InlineData(typeof(NotSupportedException), "BBBBBB|B1X.XB|BBBBBB")]
+        public void BadMapsAreRefused(Type expected, string map)
+        {
+            Run(game => Assert.Throws(expected, () => NewLevel(game, map.Split('|'))));
+        }
+
+        [Fact]
+        public void IntersectionDepthPointsAwayFromOther()
+        {
+            Rectangle tile = new Rectangle(64, 64, 64, 64);
+            Assert.Equal(new Vector2(-10, -16), new Rectangle(30, 40, 44, 40).GetIntersectionDepth(tile));
+            Assert.Equal(new Vector2(10, 8), new Rectangle(118, 120, 44, 40).GetIntersectionDepth(tile));
+            Assert.Equal(Vector2.Zero, new Rectangle(0, 0, 64, 64).GetIntersectionDepth(tile));
+        }
+
+        [Fact]
+        public void CircleIntersectsOnlyWithinRadius()
+        {
+            Rectangle rect = new Rectangle(0, 0, 64, 64);
+            Assert.True(new Circle(new Vector2(74, 32), 20).Intersects(rect));
+            Assert.False(new Circle(new Vector2(84, 32), 20).Intersects(rect));
+            Assert.False(new Circle(new Vector2(200, 200), 20).Intersects(rect));
+        }
+
+        [Fact]
+        public void AnimationLoopsOrStopsOnLastFrame()
+        {
+            Run(game =>
+            {
+                Texture2D strip = new Texture2D(game.GraphicsDevice, 96, 32);
+                SpriteBatch batch = new SpriteBatch(game.GraphicsDevice);
+                GameTime quarter = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.25));
+                GameTime shortTick = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.12));
+
+                AnimationPlayer looping = new AnimationPlayer();
+                looping.PlayAnimation(new Animation(strip, 0.1f, true));
+                AnimationPlayer once = new AnimationPlayer();
+                once.PlayAnimation(new Animation(strip, 0.1f, false));
+
+                batch.Begin();
+                looping.Draw(quarter, batch, Vector2.Zero, SpriteEffects.None);
+                once.Draw(quarter, batch, Vector2.Zero, SpriteEffects.None);
+                Assert.Equal(2, looping.FrameIndex);
+                looping.Draw(shortTick, batch, Vector2.Zero, SpriteEffects.None);
+                once.Draw(shortTick, batch, Vector2.Zero, SpriteEffects.None);
+                batch.End();
+
+                Assert.Equal(0, looping.FrameIndex);
+                Assert.Equal(2, once.FrameIndex);
+            });
+        }
+
+        [Fact]
+        public void AccelerometerInitializesOnce()
+        {
+            Run(game =>
+            {
+                Assert.Throws<InvalidOperationException>(() => Accelerometer.Initialize());
+                Assert.False(Accelerometer.GetState().IsActive);
+            });
+        }
+    }
+}
