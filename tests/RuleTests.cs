@@ -10,15 +10,15 @@ namespace RolePlaying.Tests
     public class RuleTests
     {
         [Theory]
-        [InlineData(typeof(Exception), "BBBBB|B1.XB|B...|BBBBB")]
-        [InlineData(typeof(NotSupportedException), "BBBBB|B1?XB|BBBBB")]
-        [InlineData(typeof(NotSupportedException), "BBBBB|B..XB|BBBBB")]
-        [InlineData(typeof(NotSupportedException), "BBBBBB|B1.1XB|BBBBBB")]
-        [InlineData(typeof(NotSupportedException), "BBBBB|B1..B|BBBBB")]
-        [InlineData(typeof(NotSupportedException), "BBBBBB|B1X.XB|BBBBBB")]
-        public void BadMapsAreRefused(Type expected, string map)
+        [InlineData(typeof(Exception), "BBBBB|B1.XB|B...|BBBBB", "line 3")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B1?XB|BBBBB", "'?'")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B..XB|BBBBB", "must have a starting point")]
+        [InlineData(typeof(NotSupportedException), "BBBBBB|B1.1XB|BBBBBB", "only have one starting point")]
+        [InlineData(typeof(NotSupportedException), "BBBBB|B1..B|BBBBB", "must have an exit")]
+        [InlineData(typeof(NotSupportedException), "BBBBBB|B1X.XB|BBBBBB", "only have one exit")]
+        public void BadMapsAreRefused(Type expected, string map, string message)
         {
-            Run(game => Assert.Throws(expected, () => NewLevel(game, map.Split('|'))));
+            Run(game => Assert.Contains(message, Assert.Throws(expected, () => NewLevel(game, map.Split('|'))).Message));
         }
 
         [Fact]
