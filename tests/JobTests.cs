@@ -13,6 +13,18 @@ namespace RolePlaying.Tests
 {
     public class JobTests
     {
+        // A walled room with the start and the exit apart.
+        static readonly string[] OpenRoom =
+        {
+            "BBBBBBB",
+            "B.....B",
+            "B.....B",
+            "B.1...B",
+            "B.....B",
+            "B....XB",
+            "BBBBBBB",
+        };
+
         [Fact]
         public void StartLoadsForestAndArmor()
         {
@@ -181,14 +193,7 @@ namespace RolePlaying.Tests
         {
             Run(game =>
             {
-                Level level = NewLevel(game,
-                    "BBBBBBB",
-                    "B.....B",
-                    "B.....B",
-                    "B.1...B",
-                    "B.....B",
-                    "B....XB",
-                    "BBBBBBB");
+                Level level = NewLevel(game, OpenRoom);
                 Vector2 start = level.Player.Position;
                 Step(level, 20, () => false, Keys.D);
 
@@ -213,14 +218,7 @@ namespace RolePlaying.Tests
         {
             Run(game =>
             {
-                Level level = NewLevel(game,
-                    "BBBBBBB",
-                    "B.....B",
-                    "B.....B",
-                    "B.1...B",
-                    "B.....B",
-                    "B....XB",
-                    "BBBBBBB");
+                Level level = NewLevel(game, OpenRoom);
                 Rectangle target = level.Player.BoundingRectangle;
 
                 Bullet flying = new Bullet(Frame(0), level, new Vector2(300, 100), null, null, FaceDirection.Down);
