@@ -95,11 +95,11 @@ namespace RolePlaying
 
             FaceDirection previousDir = direction;
 
-            // Loops until the facing differs from the previous one; Next(0, 3) returns 0, 1 or 2
-            // only, so one FaceDirection value is never picked.
+            // Loops until the facing differs from the previous one; Next(0, 4) returns any of the
+            // four FaceDirection values.
             while (previousDir == direction)
             {              
-                    direction = (FaceDirection)xRandom.Next(0, 3);
+                    direction = (FaceDirection)xRandom.Next(0, 4);
             }
 
             // Wraps to match the Seconds clock, which returns to 0 each minute; e.g. 57 + 6 = 63

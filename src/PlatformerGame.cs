@@ -329,14 +329,13 @@ namespace RolePlaying
         }
 
         /// <summary>
-        /// levelIndex + 1 must be a valid index into Global.levelNames; nothing wraps around to the
-        /// first level.
+        /// After the last entry of Global.levelNames, play goes on with the first level.
         /// </summary>
         private void LoadNextLevel()
         {
             // move to next level
 
-            this.levelIndex++;
+            this.levelIndex = (this.levelIndex + 1) % Global.levelNames.Count;
 
             // Unloads the content for the current level before loading the next one.
             if (level != null)

@@ -545,6 +545,9 @@ namespace RolePlaying
             // Reset flag to search for ground collision.
             bool willHitWallX = false;
 
+            // Cleared once, so any tile of the hero's box that is a chest sets it.
+            IsNearChest = false;
+
             // For each potentially colliding tile,
             for (int y = topTile; y <= bottomTile; ++y)
             {
@@ -603,8 +606,6 @@ namespace RolePlaying
                         }
 
 
-                            // The flag is cleared and set again for every tile examined.
-                            IsNearChest = false;
                             switch (tileObject.typeOfObject)
                             {
                                 case KindOfObject.Chest:

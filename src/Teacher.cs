@@ -79,11 +79,11 @@ namespace RolePlaying
 
             FaceDirection previousDir = direction;
 
-            // Repeats until the facing changes; Next(0, 3) only yields enum values 0 to 2, so one
-            // FaceDirection is never drawn.
+            // Repeats until the facing changes; Next(0, 4) draws any of the four FaceDirection
+            // values.
             while (previousDir == direction)
             {              
-                    direction = (FaceDirection)xRandom.Next(0, 3);
+                    direction = (FaceDirection)xRandom.Next(0, 4);
             }
 
             // Wraps the target into the 0..59 range of TotalGameTime.Seconds; e.g. 58 + 5 = 63
@@ -139,10 +139,6 @@ namespace RolePlaying
             }
 
             HandleCollisions();
-
-            // Forced to true just before the check, so the movement and firing block below never
-            // runs; the distance check at the end then overwrites it for the next frame.
-            WaitForPlayer = true;
 
             if (WaitForPlayer == false)
             {

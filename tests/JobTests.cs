@@ -118,8 +118,14 @@ namespace RolePlaying.Tests
                     "B....XB",
                     "BBBBBBB");
                 Assert.False(level.Player.IsNearChest);
-                Step(level, 300, () => level.Player.BoundingRectangle.Left >= 3 * 64, Keys.D);
+
+                // The hero's box spans the chest's column and the next one.
+                Step(level, 300, () => level.Player.BoundingRectangle.Right > 4 * 64, Keys.D);
+                Assert.True(level.Player.BoundingRectangle.Left < 4 * 64);
                 Assert.True(level.Player.IsNearChest);
+
+                Step(level, 300, () => level.Player.BoundingRectangle.Left >= 4 * 64, Keys.D);
+                Assert.False(level.Player.IsNearChest);
             });
         }
 
@@ -214,18 +220,39 @@ namespace RolePlaying.Tests
         }
 
         [Fact]
-        public void FireballFliesKillsAndLeavesLevel()
+        public void TeacherWalksAndFiresFireballThatKillsAndLeavesLevel()
         {
             Run(game =>
             {
-                Level level = NewLevel(game, OpenRoom);
+                // The Teacher is too far from the hero's row and column to reach them in 5 s.
+                Level level = NewLevel(game,
+                    "BBBBBBBBBBBBB",
+                    "B1..........B",
+                    "B...........B",
+                    "B...........B",
+                    "B...........B",
+                    "B...........B",
+                    "B.......T...B",
+                    "B...........B",
+                    "B..........XB",
+                    "BBBBBBBBBBBBB");
+                NPC teacher = level.enemiesInThisLevel.Single();
+                Vector2 start = teacher.Position;
+                int frame = Step(level, 300, () => level.bulletsInThisLevel.Count > 0);
+                Assert.NotEqual(start, teacher.Position);
+                Bullet fireball = Assert.Single(level.bulletsInThisLevel);
+
+                // Spawned ahead of the Teacher in its facing, and flying on that way.
+                Func<Vector2, FaceDirection> facing = v => Math.Abs(v.X) > Math.Abs(v.Y)
+                    ? (v.X < 0 ? FaceDirection.Left : FaceDirection.Right)
+                    : (v.Y < 0 ? FaceDirection.Up : FaceDirection.Down);
+                Assert.Equal(fireball.fireDirection, facing(fireball.Position - teacher.Position));
+                Vector2 before = fireball.Position;
+                fireball.Update(Frame(frame));
+                Assert.Equal(fireball.fireDirection, facing(fireball.Position - before));
+                Assert.True(level.Player.IsAlive);
+
                 Rectangle target = level.Player.BoundingRectangle;
-
-                Bullet flying = new Bullet(Frame(0), level, new Vector2(300, 100), null, null, FaceDirection.Down);
-                flying.Update(Frame(1));
-                Assert.True(flying.Position.Y > 100);
-                Assert.Equal(300, flying.Position.X);
-
                 Bullet hit = new Bullet(Frame(0), level, new Vector2(target.Right + 10, target.Center.Y), null, null, FaceDirection.Left);
                 Bullet leaving = new Bullet(Frame(0), level, new Vector2(2, 100), null, null, FaceDirection.Left);
                 level.bulletsInThisLevel.Add(hit);
@@ -243,7 +270,7 @@ namespace RolePlaying.Tests
                 batch.End();
                 Step(level, 1, () => false);
                 Assert.True(leaving.isDestroyed);
-                Assert.Empty(level.bulletsInThisLevel);
+                Assert.DoesNotContain(leaving, level.bulletsInThisLevel);
             });
         }
 

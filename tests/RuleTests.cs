@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using RolePlaying;
@@ -19,6 +20,20 @@ namespace RolePlaying.Tests
         public void BadMapsAreRefused(Type expected, string map, string message)
         {
             Run(game => Assert.Contains(message, Assert.Throws(expected, () => NewLevel(game, map.Split('|'))).Message));
+        }
+
+        [Fact]
+        public void AfterTheLastLevelTheFirstComesAgain()
+        {
+            Run(game =>
+            {
+                // The step that Space at an exit takes.
+                var loadNextLevel = typeof(PlatformerGame).GetMethod("LoadNextLevel", BindingFlags.NonPublic | BindingFlags.Instance);
+                loadNextLevel.Invoke(game, null);
+                Assert.Equal("Stadt", Global.currentLevel.lvlInfo.displayString);
+                loadNextLevel.Invoke(game, null);
+                Assert.Equal("Wald", Global.currentLevel.lvlInfo.displayString);
+            });
         }
 
         [Fact]
