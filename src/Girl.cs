@@ -142,16 +142,14 @@ namespace RolePlaying
         }
 
         /// <summary>
-        /// Plays at most once per 10-second gap of the Seconds clock; after the minute wraps,
-        /// Seconds falls back below the stored value, so the greeting stays silent until the stored
-        /// value is passed again.
+        /// Plays at most once per 10-second gap of whole seconds of game time.
         /// </summary>
         public override void SayHello(GameTime time)
         {
-            if (time.TotalGameTime.Seconds > lastTimeSaidHello + 10)
+            if ((int)time.TotalGameTime.TotalSeconds > lastTimeSaidHello + 10)
             {
                 helloSound.Play();
-                lastTimeSaidHello = time.TotalGameTime.Seconds;
+                lastTimeSaidHello = (int)time.TotalGameTime.TotalSeconds;
             }
         }
 

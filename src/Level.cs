@@ -706,9 +706,9 @@ namespace RolePlaying
                 enemy.Draw(gameTime, spriteBatch);
                 if (enemy.DisplayName)
                 {
-                    // The label is drawn at the NPC's position whenever DisplayName is set.
+                    // The NPC's name is drawn at its position whenever DisplayName is set.
                     spriteBatch.DrawString(hudFont, 
-                        "Wizard", 
+                        enemy.Name, 
                         enemy.Position, 
                         Color.Red);
                 }

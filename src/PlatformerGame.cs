@@ -569,10 +569,10 @@ namespace RolePlaying
                     DrawShadowedString(hudFont, npc.WelcomeText, questTextPos - new Vector2((strLength / 2), 0), Color.Yellow);
                 }
 
-                // display player name above NPC - but I don't know, who is it ^^
+                // display the NPC's name
                 if (npc.DisplayName)
                 {
-                    DrawShadowedString(debugFont, "Bertold", mapBorder, Color.Yellow);
+                    DrawShadowedString(debugFont, npc.Name, mapBorder, Color.Yellow);
                 }
             }
 

@@ -85,13 +85,6 @@ namespace RolePlaying
             {              
                     direction = (FaceDirection)xRandom.Next(0, 4);
             }
-
-            // Wraps the target into the 0..59 range of TotalGameTime.Seconds; e.g. 58 + 5 = 63
-            // becomes 4.
-            if (timeToChangeView > 59)
-            {
-                timeToChangeView -= 59;
-            }
         }
 
         /// <summary>
@@ -127,14 +120,12 @@ namespace RolePlaying
                 // happened at second 0.
                 if (lastTimeChangedView == 0)
                 {
-                    lastTimeChangedView = gameTime.TotalGameTime.Seconds;
+                    lastTimeChangedView = (int)gameTime.TotalGameTime.TotalSeconds;
                 }
 
-                // Seconds wraps every minute, so a target near 59 plus the wrap in
-                // SelectAnotherWalkDirection keeps the timer in step with the clock.
-                if (gameTime.TotalGameTime.Seconds >= timeToChangeView)
+                if ((int)gameTime.TotalGameTime.TotalSeconds >= timeToChangeView)
                 {
-                    SelectAnotherWalkDirection(gameTime.TotalGameTime.Seconds);
+                    SelectAnotherWalkDirection((int)gameTime.TotalGameTime.TotalSeconds);
                 }
             }
 
@@ -166,24 +157,16 @@ namespace RolePlaying
 
                 Position = this.Position + velocity;
 
-                // Fires at most once per 3-second gap of the Seconds clock.
-                if (gameTime.TotalGameTime.Seconds > lastTimeFireballShot + 3 && typeNPC != KindOfNPC.Wizard)
+                // Fires at most once per 3-second gap of whole seconds of game time.
+                if ((int)gameTime.TotalGameTime.TotalSeconds > lastTimeFireballShot + 3 && typeNPC != KindOfNPC.Wizard)
                 {
 
-                    lastTimeFireballShot = gameTime.TotalGameTime.Seconds;
+                    lastTimeFireballShot = (int)gameTime.TotalGameTime.TotalSeconds;
                     // The shooter is passed as the owner, presumably so the bullet can tell its
                     // source; the target is null.
                     Bullet newBullet = new Bullet(gameTime, Level, Position + GetDistanceForFireball(), this, null, direction);
 
                     Level.bulletsInThisLevel.Add(newBullet);
-
-                    // Stores 56..59 as 0..3 so that after the minute wraps, the 3-second test can
-                    // still fire; e.g. a shot at 57 stores 1 and the next fires once Seconds
-                    // exceeds 4.
-                    if (lastTimeFireballShot >= 56)
-                    {
-                        lastTimeFireballShot -= 56;
-                    }
                 }                                               
                 
             }
@@ -215,13 +198,11 @@ namespace RolePlaying
 
         public override void SayHello(GameTime time)
         {
-            // Greeting gated to once per 10-second gap; after the minute wraps, Seconds falls
-            // below the stored value, so the greeting stays silent until the stored value is
-            // passed again.
-            if (time.TotalGameTime.Seconds > lastTimeSaidHello + 10)
+            // Greeting gated to once per 10-second gap of whole seconds of game time.
+            if ((int)time.TotalGameTime.TotalSeconds > lastTimeSaidHello + 10)
             {
                 helloSound.Play();
-                lastTimeSaidHello = time.TotalGameTime.Seconds;
+                lastTimeSaidHello = (int)time.TotalGameTime.TotalSeconds;
             }
         }
 

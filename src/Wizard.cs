@@ -112,14 +112,14 @@ namespace RolePlaying
         }
 
         /// <summary>
-        /// Same 10-second Seconds-clock gate as the other NPCs; the value wraps each minute.
+        /// Same 10-second gate of whole seconds of game time as the other NPCs.
         /// </summary>
         public override void SayHello(GameTime time)
         {
-            if (time.TotalGameTime.Seconds > lastTimeSaidHello + 10)
+            if ((int)time.TotalGameTime.TotalSeconds > lastTimeSaidHello + 10)
             {
                 helloSound.Play();
-                lastTimeSaidHello = time.TotalGameTime.Seconds;
+                lastTimeSaidHello = (int)time.TotalGameTime.TotalSeconds;
             }
         }
 

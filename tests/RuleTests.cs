@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using RolePlaying;
 using Xunit;
 using static RolePlaying.Tests.GameThread;
@@ -33,6 +36,52 @@ namespace RolePlaying.Tests
                 Assert.Equal("Stadt", Global.currentLevel.lvlInfo.displayString);
                 loadNextLevel.Invoke(game, null);
                 Assert.Equal("Wald", Global.currentLevel.lvlInfo.displayString);
+            });
+        }
+
+        [Fact]
+        public void TeacherKeepsItsPaceAcrossTheEndOfAMinute()
+        {
+            Run(game =>
+            {
+                // The hero is walled in, so the Teacher never comes near enough to wait.
+                Level level = NewLevel(game,
+                    "BBBBBBBBBBB",
+                    "B1B.......B",
+                    "BBB.......B",
+                    "B....T....B",
+                    "B.........B",
+                    "B........XB",
+                    "BBBBBBBBBBB");
+                NPC teacher = level.enemiesInThisLevel.Single();
+                var seen = new HashSet<Bullet>();
+                double lastShot = double.NegativeInfinity;
+                Vector2 facing = Vector2.Zero;
+                int turns = 0;
+                // Game time from 50 s to 70 s, frames of 1/60 s; the hero is put back when hit.
+                for (int frame = 50 * 60; frame < 70 * 60; frame++)
+                {
+                    GameTime time = Frame(frame);
+                    Vector2 before = teacher.Position;
+                    level.Update(time, new KeyboardState(), new GamePadState(), new AccelerometerState(), DisplayOrientation.LandscapeLeft);
+                    foreach (Bullet bullet in level.bulletsInThisLevel)
+                        if (seen.Add(bullet))
+                        {
+                            Assert.True(time.TotalGameTime.TotalSeconds - lastShot >= 3, "fireball at " + time.TotalGameTime);
+                            lastShot = time.TotalGameTime.TotalSeconds;
+                        }
+                    // The way the Teacher walked this frame, one of the four unit steps.
+                    Vector2 step = teacher.Position - before;
+                    step = Math.Abs(step.X) > Math.Abs(step.Y) ? new Vector2(Math.Sign(step.X), 0) : new Vector2(0, Math.Sign(step.Y));
+                    if (step != Vector2.Zero && step != facing)
+                        turns++;
+                    if (step != Vector2.Zero)
+                        facing = step;
+                    if (!level.Player.IsAlive)
+                        level.StartNewLife();
+                }
+                Assert.InRange(seen.Count, 4, 6);
+                Assert.InRange(turns, 1, 20);
             });
         }
 
