@@ -161,9 +161,7 @@ namespace RolePlaying
         /// </summary>
         public void OnHit(Player collectedBy)
         {
-
-            // Together with Destroy this plays the impact sound twice.
-            impactSound.Play();
+            // Destroy plays the impact sound.
             collectedBy.OnKilled();
             Destroy();
         }

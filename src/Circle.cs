@@ -29,7 +29,7 @@ namespace RolePlaying
             float distanceSquared = direction.LengthSquared();
 
             // Strict less-than means a point exactly on the circle's edge does not count as a hit.
-            return ((distanceSquared > 0) && (distanceSquared < Radius * Radius));
+            return (distanceSquared < Radius * Radius);
         }
     }
 }

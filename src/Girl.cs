@@ -103,10 +103,10 @@ namespace RolePlaying
             }
 
             // Wraps to match the Seconds clock, which returns to 0 each minute; e.g. 57 + 6 = 63
-            // becomes 4.
+            // becomes 3.
             if (timeToChangeView > 59)
             {
-                timeToChangeView -= 59;
+                timeToChangeView -= 60;
             }
         }
 

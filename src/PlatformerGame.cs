@@ -475,7 +475,7 @@ namespace RolePlaying
             hideBatch.End();
             
             //final batch to overly everything
-            hudBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null) ;
+            hudBatch.Begin(SpriteSortMode.Deferred, null, null, null, null, null, globalTransformation) ;
             this.DrawHud();
             hudBatch.End();
             

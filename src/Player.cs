@@ -179,7 +179,7 @@ namespace RolePlaying
             }
             else
             {
-                Inventory[i].count += itemToAdd.count;
+                Inventory[i].count += count;
             }
             return false;
         }
@@ -439,7 +439,7 @@ namespace RolePlaying
                   pressedAttackKey = false;
                   if (attackPressCounter == 1)
                   {
-                      if (lastInvKeyState == KeyState.Down)
+                      if (lastAttackKeyState == KeyState.Down)
                       {
                           lastAttackKeyState = KeyState.Up;
                       }

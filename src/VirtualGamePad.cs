@@ -22,7 +22,6 @@ namespace RolePlaying
         private const float FadeTime = 0.5f;
 
         private Vector2 baseScreenSize;
-        private Matrix globalTransformation;
         private Matrix inverseTransformation;
         private Texture2D texture;
 
@@ -35,7 +34,6 @@ namespace RolePlaying
         public VirtualGamePad(Vector2 baseScreenSize, Matrix globalTransformation, Texture2D texture)
         {
             this.baseScreenSize = baseScreenSize;
-            this.globalTransformation = globalTransformation;
             this.inverseTransformation = Matrix.Invert(globalTransformation);
             this.texture = texture;
         }
@@ -112,8 +110,7 @@ namespace RolePlaying
         }
 
         /// <summary>
-        /// Draws into a batch without transform, so the base area spots are scaled to the back
-        /// buffer here.
+        /// Draws into a batch that scales the base area to the back buffer.
         /// </summary>
         public void Draw(SpriteBatch spriteBatch)
         {
@@ -124,11 +121,10 @@ namespace RolePlaying
 
         private void DrawButton(SpriteBatch spriteBatch, Rectangle area, float rotation)
         {
-            Vector2 center = Vector2.Transform(new Vector2(area.Center.X, area.Center.Y), globalTransformation);
-            Vector2 scale = new Vector2(globalTransformation.M11, globalTransformation.M22);
+            Vector2 center = new Vector2(area.Center.X, area.Center.Y);
             Vector2 origin = new Vector2(texture.Width / 2.0f, texture.Height / 2.0f);
 
-            spriteBatch.Draw(texture, center, null, Color.White * opacity, rotation, origin, scale, SpriteEffects.None, 0.0f);
+            spriteBatch.Draw(texture, center, null, Color.White * opacity, rotation, origin, 1.0f, SpriteEffects.None, 0.0f);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -271,6 +272,45 @@ namespace RolePlaying.Tests
                 Step(level, 1, () => false);
                 Assert.True(leaving.isDestroyed);
                 Assert.DoesNotContain(leaving, level.bulletsInThisLevel);
+            });
+        }
+
+        [Fact]
+        public void InventoryStandsAtTheCentreOfASmallScreen()
+        {
+            Run(game =>
+            {
+                GraphicsDeviceManager graphics = (GraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceService));
+                graphics.IsFullScreen = false;
+                graphics.PreferredBackBufferWidth = 800;
+                graphics.PreferredBackBufferHeight = 480;
+                graphics.ApplyChanges();
+                try
+                {
+                    Global.currentLevel.Player.ShallShowInventory = true;
+                    // The game's Update rescales to the new back buffer; its Draw then goes to a
+                    // target that can be read back.
+                    game.RunOneFrame();
+                    RenderTarget2D screen = new RenderTarget2D(game.GraphicsDevice, 800, 480);
+                    game.GraphicsDevice.SetRenderTarget(screen);
+                    typeof(PlatformerGame).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { Frame(1) });
+                    game.GraphicsDevice.SetRenderTarget(null);
+                    Color[] pixels = new Color[800 * 480];
+                    screen.GetData(pixels);
+
+                    Color[] inventory = new Color[1];
+                    game.Content.Load<Texture2D>("Overlays/inventory").GetData(0, new Rectangle(250, 150, 1, 1), inventory, 0, 1);
+                    Assert.Equal(inventory[0], pixels[240 * 800 + 400]);
+                    // Where the unscaled overlay would stand.
+                    Assert.NotEqual(inventory[0], pixels[440 * 800 + 760]);
+                }
+                finally
+                {
+                    Global.currentLevel.Player.ShallShowInventory = false;
+                    graphics.IsFullScreen = true;
+                    graphics.ApplyChanges();
+                    game.RunOneFrame();
+                }
             });
         }
 

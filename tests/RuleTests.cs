@@ -99,6 +99,8 @@ namespace RolePlaying.Tests
         {
             Rectangle rect = new Rectangle(0, 0, 64, 64);
             Assert.True(new Circle(new Vector2(74, 32), 20).Intersects(rect));
+            // A centre inside the rectangle.
+            Assert.True(new Circle(new Vector2(32, 32), 20).Intersects(rect));
             Assert.False(new Circle(new Vector2(84, 32), 20).Intersects(rect));
             Assert.False(new Circle(new Vector2(200, 200), 20).Intersects(rect));
         }
