@@ -62,7 +62,7 @@ namespace RolePlaying
             get
             {
                 // Radius is one third of a 64px tile, centred on Position.
-                return new Circle(Position, 64 / 3.0f);
+                return new Circle(Position, MapObject.Width / 3.0f);
             }
         }
 

@@ -89,8 +89,8 @@ namespace RolePlaying
             // produce the same sequence.
             Random xRandom = new Random();
 
-            // Next(5, 7) yields 5 or 6, so the next change is 5 or 6 seconds away.
-            timeToChangeView = elapsed + xRandom.Next(5, 7);
+            // The upper bound is exclusive, so the next change is 5 or 6 seconds away.
+            timeToChangeView = elapsed + xRandom.Next(minTimeToCreateNewRandom, maxTimeToCreateNewRandom);
             lastTimeChangedView = elapsed;
 
             FaceDirection previousDir = direction;

@@ -90,7 +90,7 @@ namespace RolePlaying
 
             // Replaces the shared layer array for every new level, so earlier textures are no
             // longer reachable through Global.layers.
-            Global.layers = new Texture2D[7];
+            Global.layers = new Texture2D[(int)TexLayer.LAST_INDEX];
             testTex = Content.Load<Texture2D>("Tiles/Grass/island");
 
             Global.layers[(int)TexLayer.Background] =
@@ -517,7 +517,7 @@ namespace RolePlaying
         public Rectangle GetBoundsOfObjectAt(int x, int y)
         {
             // Tiles are 64x64 pixels, e.g. tile (3, 2) covers x 192..255, y 128..191.
-            return new Rectangle(x * 64, y * 64, 64, 64);
+            return new Rectangle(x * MapObject.Width, y * MapObject.Height, MapObject.Width, MapObject.Height);
         }
 
         public void Update(GameTime gameTime, KeyboardState keyboardState, GamePadState gamePadState, AccelerometerState accelState, DisplayOrientation orientation)
@@ -551,7 +551,7 @@ namespace RolePlaying
 
                 // Top edge at or below the map bottom (rows * 64 pixels) means the player fell out
                 // of the level.
-                if (Player.BoundingRectangle.Top >= _tileCountY * 64)
+                if (Player.BoundingRectangle.Top >= _tileCountY * MapObject.Height)
                     OnPlayerKilled(null);
 
                 UpdateNPCs(gameTime);

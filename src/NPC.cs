@@ -20,9 +20,9 @@ namespace RolePlaying
         private KindOfNPC _type;
 
         /// <summary>
-        /// Fixed ten slots, all null until filled.
+        /// All slots are null until filled.
         /// </summary>
-        public GameObject[] Inventory = new GameObject[10];
+        public GameObject[] Inventory = new GameObject[Global.INVENTORY_SIZE];
 
         public int timeToChangeView;
         public int lastTimeChangedView;

@@ -104,14 +104,10 @@ namespace RolePlaying
         public float depth = 0.0f;
         public ViewDirection viewDir = ViewDirection.Down;
 
-        /// <summary>
-        /// Fixed at ten slots; every loop below assumes that count, so resizing this array means
-        /// changing those bounds too.
-        /// </summary>
-        GameObject[] Inventory = new GameObject[10];
+        GameObject[] Inventory = new GameObject[Global.INVENTORY_SIZE];
         public void ClearInventory()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Global.INVENTORY_SIZE; i++)
             {
                 Inventory[i] = null;
             }
@@ -123,7 +119,7 @@ namespace RolePlaying
         /// </summary>
         public int FirstFreeInvSlot()
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Global.INVENTORY_SIZE; i++)
             {
                 if (Inventory[i] == null)
                     return i;
@@ -134,7 +130,7 @@ namespace RolePlaying
         public int FreeSpaceInInv()
         {
             int counter = 0;
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < Global.INVENTORY_SIZE; i++)
             {
                 if (Inventory[i] == null)
                     counter++;
@@ -148,9 +144,9 @@ namespace RolePlaying
         /// </summary>
         public int InvContainsItem(GameObject check)
         {
-            if (FreeSpaceInInv() > 0 && FreeSpaceInInv() < 10)
+            if (FreeSpaceInInv() > 0 && FreeSpaceInInv() < Global.INVENTORY_SIZE)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Global.INVENTORY_SIZE; i++)
                 {
                     if (Inventory[i] != null)
                     {

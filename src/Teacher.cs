@@ -73,8 +73,8 @@ namespace RolePlaying
         {
             Random xRandom = new Random();
 
-            // Next(5, 7) yields 5 or 6 seconds until the next facing change.
-            timeToChangeView = elapsed + xRandom.Next(5, 7);
+            // The upper bound is exclusive: 5 or 6 seconds until the next facing change.
+            timeToChangeView = elapsed + xRandom.Next(minTimeToCreateNewRandom, maxTimeToCreateNewRandom);
             lastTimeChangedView = elapsed;
 
             FaceDirection previousDir = direction;
