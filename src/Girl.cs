@@ -112,13 +112,9 @@ namespace RolePlaying
 
         public override void Update(GameTime gameTime)
         {
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             HandleCollisions();
 
             Vector2 distancePlayerNpc = Level.Player.Position - Position;
-            float distanceX = Level.Player.Position.X - Position.X;
-            float distanceY = Level.Player.Position.Y - Position.Y;
 
             // Within 50 px the NPC holds still; between 50 and 70 px only its name shows.
             // DisplayName keeps its previous value below 50 px.

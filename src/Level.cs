@@ -183,8 +183,7 @@ namespace RolePlaying
                 case ':':
                     {
                         // Air
-                        MapObject myAir = new MapObject(CollisionKind.Passable, KindOfObject.Air, x, y);
-                        return myAir;
+                        return new MapObject(CollisionKind.Passable, KindOfObject.Air, x, y);
                     }
 
                 case '1':
@@ -454,8 +453,6 @@ namespace RolePlaying
             BorderObject.X = x;
             BorderObject.Y = y;
 
-            Point position = GetBoundsOfObjectAt(x, y).Center;
-
             return BorderObject;
         }
 
@@ -474,15 +471,11 @@ namespace RolePlaying
             chestObject.X = x; chestObject.Y = y;
 
             #region Items
-            ChestItem chest;
-
-            chest = new ChestItem();
+            ChestItem chest = new ChestItem();
 
             #endregion
 
-            Vector2 pos = new Vector2(position.X, position.Y);
-
-            GameObject myTestChest = new GameObject(this, pos, 1, isHidden, chest);
+            GameObject myTestChest = new GameObject(this, new Vector2(position.X, position.Y), 1, isHidden, chest);
             chestsInThisLevel.Add(myTestChest);
 
             return chestObject;

@@ -229,8 +229,8 @@ namespace RolePlaying
             // get mouse pos
             MouseState ms = Mouse.GetState();
             // Window pixel coordinates, not scaled to the base size or moved into world space.
-            mousePos.X = (float) ms.X;
-            mousePos.Y = (float) ms.Y;
+            mousePos.X = ms.X;
+            mousePos.Y = ms.Y;
 
             // Trigger rescaling, IF the screen size has changed
             if (backbufferHeight != GraphicsDevice.PresentationParameters.BackBufferHeight ||
@@ -484,9 +484,6 @@ namespace RolePlaying
 
         private void DrawScreen()
         {
-            Rectangle titleSafeArea = GraphicsDevice.Viewport.TitleSafeArea;
-            Vector2 center = new Vector2(this.baseScreenSize.X/2, this.baseScreenSize.Y/2);
-            Color watermarkColor = Color.Black;
             Texture2D statusTexture=null;
 
 
@@ -537,9 +534,6 @@ namespace RolePlaying
 
         private void DrawHud()
         {
-            Rectangle titleSafeArea = GraphicsDevice.Viewport.TitleSafeArea;
-            Int32 screenX = (int)(level.Player.Position.X - (this.baseScreenSize.X / 2));
-            Int32 screenY = (int)(level.Player.Position.Y - (this.baseScreenSize.Y/2));
             Vector2 hudLocation = new Vector2(this.baseScreenSize.X/2, this.baseScreenSize.Y/2);
             Vector2 center = new Vector2(_camera.Transform.M11, _camera.Transform.M12);
             Vector2 mapBorder = new Vector2(this._camera.Position.X - (this.baseScreenSize.X / 2), this._camera.Position.Y - (this.baseScreenSize.Y / 2));
@@ -553,7 +547,6 @@ namespace RolePlaying
 
             // display quest text
             float strLength = hudFont.MeasureString(questText).X;
-            float verOffset = hudFont.MeasureString(versionString).Y;
             // Measured from the version string, this is the line height for the debug rows stacked
             // at two to five times it.
             float questTextHeight = hudFont.MeasureString(versionString).Y;

@@ -538,9 +538,6 @@ namespace RolePlaying
             int topTile = (int)Math.Floor((float)bounds.Top / MapObject.Height);
             int bottomTile = (int)Math.Ceiling((float)bounds.Bottom / MapObject.Height) - 1;
 
-            // Reset flag to search for ground collision.
-            bool willHitWallX = false;
-
             // Cleared once, so any tile of the hero's box that is a chest sets it.
             IsNearChest = false;
 
@@ -582,7 +579,6 @@ namespace RolePlaying
 
                                     if (tileCollision == CollisionKind.Impassable)
                                     {
-                                        willHitWallX = true;
                                         Position = new Vector2(Position.X + distancePlayerTile.X, Position.Y);
                                         bounds = BoundingRectangle;
                                     }
@@ -770,7 +766,7 @@ namespace RolePlaying
         /// </summary>
         public static Vector2 GetBottomCenter(this Rectangle rect)
         {
-            return new Vector2(rect.X + rect.Width / 2.0f, (float)rect.Bottom);
+            return new Vector2(rect.X + rect.Width / 2.0f, rect.Bottom);
         }
     }
 

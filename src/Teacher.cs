@@ -172,8 +172,6 @@ namespace RolePlaying
             }
 
             Vector2 distancePlayerNpc = Level.Player.Position - Position;
-            float distanceX = Level.Player.Position.X - Position.X;
-            float distanceY = Level.Player.Position.Y - Position.Y;
 
             // Within 50 px the Teacher waits; 50 to 70 px shows the name; beyond 70 px both are
             // off.

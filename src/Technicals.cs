@@ -35,7 +35,7 @@ namespace RolePlaying
         {
             // -1 marks a missing index so the check below can reject the file.
             LevelInfo temp = new LevelInfo();    
-            temp.lvlIndex = (int)-1;
+            temp.lvlIndex = -1;
 
             // The file must be named after its folder, e.g. forest/forest.ldf.
             string[] lines = File.ReadAllLines("Content/Levels/" + foldername + "/" + foldername + ".ldf");

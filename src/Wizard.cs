@@ -86,11 +86,7 @@ namespace RolePlaying
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             Vector2 distancePlayerNpc = Level.Player.Position - Position;
-            float distanceX = Level.Player.Position.X - Position.X;
-            float distanceY = Level.Player.Position.Y - Position.Y;
 
             if (distancePlayerNpc.Length() < 50)
             {
