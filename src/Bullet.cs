@@ -159,10 +159,10 @@ namespace RolePlaying
         /// <summary>
         /// Called when this bullet hits the player.
         /// </summary>
-        public void OnHit(Player collectedBy)
+        public void OnHit(Player player)
         {
             // Destroy plays the impact sound.
-            collectedBy.OnKilled();
+            player.OnKilled();
             Destroy();
         }
 

@@ -174,7 +174,7 @@ namespace RolePlaying
                 {                    
                     // make sure we're overlapping a wall
                     CollisionKind collision = this.Level.GetCollision(x, y);
-                    MapObject capsule = this.Level.GetKindOfObjectAt(x, y);
+                    MapObject tileObject = this.Level.GetKindOfObjectAt(x, y);
 
                     // Non-passable tiles are measured, but only Impassable ones move the NPC.
                     if (collision != CollisionKind.Passable)

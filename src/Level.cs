@@ -392,12 +392,12 @@ namespace RolePlaying
             itemObject.typeOfObject = KindOfObject.Item;
             itemObject.X = x; itemObject.Y = y;
 
-            InvItem smallKeyPad = new InvItem();
-            smallKeyPad.amount = count;
+            InvItem gem = new InvItem();
+            gem.amount = count;
 
             // The item joins objectsInThisLevel, where UpdateItems scores it and removes it on
             // contact.
-            GameObject myObject = new GameObject(this, new Vector2(position.X, position.Y), count, isHidden, smallKeyPad);
+            GameObject myObject = new GameObject(this, new Vector2(position.X, position.Y), count, isHidden, gem);
             myObject.eatable = false;
             objectsInThisLevel.Add(myObject);
             myObject.hidden = isHidden;

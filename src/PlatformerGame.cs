@@ -64,7 +64,7 @@ namespace RolePlaying
         private int levelIndex = -1;
         private Level level;
 
-        Texture2D cursorText;
+        Texture2D cursorTex;
         
         /// <summary>
         /// Continue state from the previous frame, so holding Space, A or a touch acts only once.
@@ -163,7 +163,7 @@ namespace RolePlaying
             debugFont = Content.Load<SpriteFont>("Fonts/debug");
 
             // Load player inventory tex
-            cursorText = Content.Load<Texture2D>("Overlays/cursor");
+            cursorTex = Content.Load<Texture2D>("Overlays/cursor");
 
             // Load overlays
             winOverlay = Content.Load<Texture2D>("Overlays/you_win");
@@ -583,15 +583,14 @@ namespace RolePlaying
             {
                 this.IsMouseVisible = true;
 
-                // Holds the overlay size; subtracting half of it centres the overlay on
-                // hudLocation.
-                Vector2 inventoryPosition = new Vector2(inventoryOverlay.Width, inventoryOverlay.Height);
+                // Subtracting half of the overlay size centres the overlay on hudLocation.
+                Vector2 inventorySize = new Vector2(inventoryOverlay.Width, inventoryOverlay.Height);
                 // position of first icon in inventory
                 Vector2 firstIPosition;
                 firstIPosition.X = hudLocation.X - 169;
                 firstIPosition.Y = hudLocation.Y - 80;
 
-                hudBatch.Draw(inventoryOverlay, hudLocation - (inventoryPosition / 2), Color.White);
+                hudBatch.Draw(inventoryOverlay, hudLocation - (inventorySize / 2), Color.White);
 
                 hudBatch.Draw(firstIcon, firstIPosition, Color.White); //1.Icon
 

@@ -229,7 +229,7 @@ namespace RolePlaying
                 {                    
                     // make sure we're overlapping a wall
                     CollisionKind collision = this.Level.GetCollision(x, y);
-                    MapObject capsule = this.Level.GetKindOfObjectAt(x, y);
+                    MapObject tileObject = this.Level.GetKindOfObjectAt(x, y);
 
                     if (collision != CollisionKind.Passable)
                     {                       
